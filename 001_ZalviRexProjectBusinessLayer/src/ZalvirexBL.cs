@@ -35,7 +35,7 @@ namespace ZalviRex.Project.BusinessLayer
         /// <returns name="SessionDTO">Session Details of the User</returns>
         public SessionDTO CheckUser(string strUserId)
         {          
-            return objHiiNDL.CheckUser("");
+            return objHiiNDL.CheckUser(strUserId);
         }
 
         public SessionDTO GetUserDataByTrustToken(string strTrustToken)

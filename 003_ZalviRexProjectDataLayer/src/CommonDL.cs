@@ -195,7 +195,7 @@ namespace Zalvirex.Project.DataLayer
         /// <returns>string</returns>
         public static string GetConnectionString()
         {
-            return "Data Source=203.0.113.10;Initial Catalog=ZalviRex;User ID=<db-user>;Password=<db-password>";
+            return System.Configuration.ConfigurationManager.ConnectionStrings["ZalviRex"].ConnectionString;
         }
 
         

@@ -18,7 +18,12 @@ namespace ZalviRex.Project.DataLayer
 
         public SessionDTO CheckUser(String strUserId)
         {
-            return new SessionDTO();
+            DataSet dsUser = GetUserByUserId(strUserId);
+            if (dsUser != null && dsUser.Tables[0].Rows.Count > 0)
+            {
+                return new SessionDTO { UserId = dsUser.Tables[0].Rows[0]["UserId"].ToString(), ReturnCode = Convert.ToInt32(ReturnCode.Success) };
+            }
+            return new SessionDTO { ReturnCode = Convert.ToInt32(ReturnCode.Failure) };
         }
 
         public string IsAuthrised(string trustToken)
