@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using Zalvirex.Project.BusinessLayer;
 using ZalviRex.Project.Objects;
 
 namespace ZalviRex.Tests
@@ -56,6 +58,19 @@ namespace ZalviRex.Tests
 
             Assert.Contains("is: secret", Assert.Single(MailsTo(user.EmailId, "Your ZalviRex password")));
             Assert.Empty(MailsTo(unknown, unknown));
+        }
+
+        [Fact]
+        public void SendEmailUsesTheConfiguredSslAndClosesItsAttachments()
+        {
+            // Called in the test process, whose App.config asks for SSL that the server doesn't offer.
+            string email = JobTests.NewEmail();
+            string file = Path.GetTempFileName();
+
+            Assert.False(CommonBL.SendEmail(email, "Report", "body", Admin, "ZalviRex", null, null, new List<string> { file }));
+
+            Assert.Empty(MailsTo(email, email));
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }

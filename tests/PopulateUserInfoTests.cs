@@ -50,9 +50,12 @@ namespace ZalviRex.Tests
         }
 
         [Fact]
-        public void WithoutTheRoleTableThereIsNoUser()
+        public void WithoutTheRoleTableTheUserHasNoRoles()
         {
-            Assert.Null(CommonBL.PopulateUserInfo(UserDataSet("YES", "YES", "555", withRoles: false)));
+            var user = CommonBL.PopulateUserInfo(UserDataSet("YES", "YES", "555", withRoles: false));
+
+            Assert.Equal("7", user.UserID);
+            Assert.Null(user.userRoles);
         }
     }
 }

@@ -33,42 +33,47 @@ namespace Zalvirex.Project.BusinessLayer
                     toEmailId = fromEmail;
                 }
 
-                MailMessage message = new MailMessage();
-                message.From = new MailAddress(fromEmail, fromName);
-                // Recipients may be split by semicolons or commas; semicolons become commas
-                // because MailAddressCollection.Add only splits on commas. A null toEmailId throws
-                // here and the method returns false.
-                message.To.Add(toEmailId.Replace(";", ","));
-                message.Subject = subject;
-                message.Body = messageBody;
-
-                if (attachments != null && attachments.Count > 0)
+                // The attachments are disposed on their own too, as Mono's MailMessage.Dispose
+                // leaves their files open.
+                using (MailMessage message = new MailMessage())
+                using (message.Attachments)
                 {
-                    foreach (string file in attachments)
+                    message.From = new MailAddress(fromEmail, fromName);
+                    // Recipients may be split by semicolons or commas; semicolons become commas
+                    // because MailAddressCollection.Add only splits on commas. A null toEmailId throws
+                    // here and the method returns false.
+                    message.To.Add(toEmailId.Replace(";", ","));
+                    message.Subject = subject;
+                    message.Body = messageBody;
+
+                    if (attachments != null && attachments.Count > 0)
                     {
-                        // Each entry is a file path that is opened now, so a missing file makes
-                        // the whole send fail.
-                        message.Attachments.Add(new Attachment(file));
+                        foreach (string file in attachments)
+                        {
+                            // Each entry is a file path that is opened now, so a missing file makes
+                            // the whole send fail.
+                            message.Attachments.Add(new Attachment(file));
+                        }
                     }
+
+                    if (sendAsHtml)
+                    {
+                        message.IsBodyHtml = true;
+                    }
+
+                    // Both the credential properties are set here, so the result depends on whether
+                    // the config flag turns default credentials on. SSL follows the config's enableSsl.
+                    using (SmtpClient smtpClient = new SmtpClient(smtp.Network.Host)
+                    {
+                        UseDefaultCredentials = smtp.Network.DefaultCredentials,
+                        Credentials = new NetworkCredential(smtp.Network.UserName, smtp.Network.Password),
+                        EnableSsl = smtp.Network.EnableSsl
+                    })
+                    {
+                        smtpClient.Send(message);
+                    }
+                    return true;
                 }
-
-                if (sendAsHtml)
-                {
-                    message.IsBodyHtml = true;
-                }
-
-                // Both the credential properties are set here, so the result depends on whether
-                // the config flag turns default credentials on. SSL is always off, whatever the
-                // config says.
-                SmtpClient smtpClient = new SmtpClient(smtp.Network.Host)
-                {
-                    UseDefaultCredentials = smtp.Network.DefaultCredentials,
-                    Credentials = new NetworkCredential(smtp.Network.UserName, smtp.Network.Password),
-                    EnableSsl = false
-                };
-
-                smtpClient.Send(message);
-                return true;
             }
             catch (Exception)
             {
@@ -135,9 +140,8 @@ namespace Zalvirex.Project.BusinessLayer
                 {
                     objUser.ZalviRexVerifiedUser = true;
                 }
-                // Tables[1] throws when the set has only one table; the catch then returns null
-                // for the whole user.
-                if (dsUser.Tables[1] != null && dsUser.Tables[1].Rows.Count > 0)
+                // A set with only the user table gives a user without roles.
+                if (dsUser.Tables.Count > 1 && dsUser.Tables[1].Rows.Count > 0)
                 {
                     objUser.userRoles = dsUser.Tables[1].AsEnumerable().ToList<DataRow>().Select(a => new UserRoles { RoleValue = a["RoleValue"].ToString(), RoleText = a["RoleText"].ToString() }).ToList<UserRoles>();
                 }

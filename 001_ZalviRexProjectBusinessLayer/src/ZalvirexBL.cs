@@ -286,7 +286,7 @@ namespace ZalviRex.Project.BusinessLayer
                                                
                         listUsers.Add(objUser);
                     }
-                    if (objDSUsers.Tables[1] != null && objDSUsers.Tables[1].Rows.Count > 0)
+                    if (objUser != null && objDSUsers.Tables.Count > 1 && objDSUsers.Tables[1].Rows.Count > 0)
                     {
                         objUser.userRoles = objDSUsers.Tables[1].AsEnumerable().ToList().AsEnumerable().ToList().Select(x => new UserRoles
                         {
@@ -563,7 +563,7 @@ namespace ZalviRex.Project.BusinessLayer
                     }
 
                     item.ImageURL = (domainurl + item.ImageURL);
-                    if (item.IsActive.Trim() == "true")
+                    if ((item.IsActive ?? string.Empty).Trim() == "true")
                     {
                         item.IsActive = "Active";
                     }
