@@ -143,7 +143,7 @@ namespace Zalvirex.Project.BusinessLayer
                 // A set with only the user table gives a user without roles.
                 if (dsUser.Tables.Count > 1 && dsUser.Tables[1].Rows.Count > 0)
                 {
-                    objUser.userRoles = dsUser.Tables[1].AsEnumerable().ToList<DataRow>().Select(a => new UserRoles { RoleValue = a["RoleValue"].ToString(), RoleText = a["RoleText"].ToString() }).ToList<UserRoles>();
+                    objUser.userRoles = dsUser.Tables[1].AsEnumerable().Select(a => new UserRoles { RoleValue = a["RoleValue"].ToString(), RoleText = a["RoleText"].ToString() }).ToList();
                 }
                 return objUser;
             }

@@ -44,7 +44,6 @@ namespace Zalvirex.Project.BusinessLayer
             {
                 HiiNDL objHiiNDL = new HiiNDL();
                 User objUser = null;
-                CommonHelper objCommonFunctions = new CommonHelper();
                 dsUser = objHiiNDL.GetUserDetails(strUserId, objSignIn, ConfigurationManager.AppSettings["ZalviRexEnvironment"]);
 
                 // Checking the row count first keeps PopulateUserInfo from reading a missing row.

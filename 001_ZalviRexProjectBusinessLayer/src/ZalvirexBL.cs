@@ -9,7 +9,6 @@ using System.Configuration;
 using System.Data;
 using System.Linq;
 using Zalvirex.Project.BusinessLayer;
-using System.Web.Script.Serialization;
 using System.IO;
 using System.Web;
 using ZalviRex.Project.Contracts.Bussiness;
@@ -60,7 +59,7 @@ namespace ZalviRex.Project.BusinessLayer
                     objSessionDTO.TimeStamp = JsonConvert.SerializeObject(DateTime.Now, settings);
                     objSessionDTO.TimeStamp = objSessionDTO.TimeStamp.Replace("\\", string.Empty);
                     objSessionDTO.TimeStamp = objSessionDTO.TimeStamp.Replace("\"", string.Empty);
-                    objSessionDTO.TokenExpiration = ConvertMinutesToMilliseconds(Convert.ToDouble("1440"));
+                    objSessionDTO.TokenExpiration = ConvertMinutesToMilliseconds(1440);
                     objSessionDTO.UserId = objDT.Rows[0]["UserId"].ToString();
                     objSessionDTO.Provider = "0";
                     objSessionDTO.ErrorMessage = "Success";
@@ -75,7 +74,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return objSessionDTO;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -87,7 +86,6 @@ namespace ZalviRex.Project.BusinessLayer
 
             try
             {
-                CommonHelper CH = new CommonHelper();
                 blnIsSuccess = objHiiNDL.SetUserInfo(objUserProfile);
 
                 if (objUserProfile.isNewUser && blnIsSuccess)
@@ -99,7 +97,7 @@ namespace ZalviRex.Project.BusinessLayer
                     CommonBL.SendEmail(objUserProfile.EmailId, ConfigurationManager.AppSettings["SignUpSubject"], strBody, ConfigurationManager.AppSettings["FromEmail"], ConfigurationManager.AppSettings["FromName"], ConfigurationManager.AppSettings["Host"], "defaultemail", null, true, true);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -163,7 +161,7 @@ namespace ZalviRex.Project.BusinessLayer
                     objSessionDTO.TimeStamp = JsonConvert.SerializeObject(DateTime.Now, settings);
                     objSessionDTO.TimeStamp = objSessionDTO.TimeStamp.Replace("\\", string.Empty);
                     objSessionDTO.TimeStamp = objSessionDTO.TimeStamp.Replace("\"", string.Empty);
-                    objSessionDTO.TokenExpiration = ConvertMinutesToMilliseconds(Convert.ToDouble("1440"));
+                    objSessionDTO.TokenExpiration = ConvertMinutesToMilliseconds(1440);
                     objSessionDTO.UserId = objDT.Rows[0]["UserId"].ToString();
                     objSessionDTO.Provider = "0";
                     objSessionDTO.ErrorMessage = "Success";
@@ -178,7 +176,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return objSessionDTO;
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
                 return null;
             }
@@ -196,7 +194,6 @@ namespace ZalviRex.Project.BusinessLayer
             ProfileProperties objProfile = null;
             try
             {
-                CommonHelper CH = new CommonHelper();
                 SignIn objSignIn = new SignIn();
                 objDS = objHiiNDL.GetUserDetails(strUserId, objSignIn, ConfigurationManager.AppSettings["ZalviRexEnvironment"].ToString());
                 if (objDS != null && objDS.Tables[0].Rows.Count > 0)
@@ -235,7 +232,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return objUser;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -251,8 +248,6 @@ namespace ZalviRex.Project.BusinessLayer
             try
             {
                 User objUser = null;
-                /* commondefined*/
-                CommonHelper CH = new CommonHelper();
                 /* to get the Users list from database*/
                 DataSet objDSUsers = objHiiNDL.GetListOfUsers();
                 List<User> listUsers = new List<User>();
@@ -288,7 +283,7 @@ namespace ZalviRex.Project.BusinessLayer
                     }
                     if (objUser != null && objDSUsers.Tables.Count > 1 && objDSUsers.Tables[1].Rows.Count > 0)
                     {
-                        objUser.userRoles = objDSUsers.Tables[1].AsEnumerable().ToList().AsEnumerable().ToList().Select(x => new UserRoles
+                        objUser.userRoles = objDSUsers.Tables[1].AsEnumerable().Select(x => new UserRoles
                         {
                             RoleValue = x["RoleValue"].ToString(),
                             RoleText = x["RoleText"].ToString()
@@ -297,7 +292,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return listUsers;
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
                 return null;
             }
@@ -315,7 +310,6 @@ namespace ZalviRex.Project.BusinessLayer
             try
             {
                 User objUser = null;
-                CommonHelper CH = new CommonHelper();
                 objDS = objHiiNDL.GetUserDetails(strUserId, objSignIn, ConfigurationManager.AppSettings["ZalviRexEnvironment"]);
 
                 #region For Social Login Users
@@ -355,7 +349,7 @@ namespace ZalviRex.Project.BusinessLayer
 
                 return objUser;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -370,10 +364,9 @@ namespace ZalviRex.Project.BusinessLayer
         {
             try
             {
-                CommonHelper CH = new CommonHelper();
                 return objHiiNDL.SetUserInfoForOtherSource(objUserProfile);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -400,7 +393,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return objUserProfile;
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
                 return null;
             }
@@ -415,7 +408,6 @@ namespace ZalviRex.Project.BusinessLayer
         {
             try
             {
-                CommonHelper CH = new CommonHelper();
                 DataSet objDS = objHiiNDL.PresetDesignDetails(objPreset);
                 if (objDS != null && objDS.Tables[0].Rows.Count > 0)
                 {
@@ -426,7 +418,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return objPreset;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -461,7 +453,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return status;
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
                 return false;
             }
@@ -510,35 +502,35 @@ namespace ZalviRex.Project.BusinessLayer
                 DataSet dsUsers = objHiiNDL.GetListOfUsers();
                 if (dsUsers != null && dsUsers.Tables[0].Rows.Count > 0)
                 {
-                    projects.SalesManagers = dsUsers.Tables[0].AsEnumerable().ToList().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 2).
+                    projects.SalesManagers = dsUsers.Tables[0].AsEnumerable().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 2).
                     Select(x => new ZalviRexUsers
                     {
                         UserName = x["UserName"].ToString(),
                         UserId = x["UserId"].ToString()
                     }).ToList();
 
-                    projects.StoreManagers = dsUsers.Tables[0].AsEnumerable().ToList().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 3).
+                    projects.StoreManagers = dsUsers.Tables[0].AsEnumerable().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 3).
                      Select(x => new ZalviRexUsers
                      {
                          UserName = x["UserName"].ToString(),
                          UserId = x["UserId"].ToString()
                      }).ToList();
 
-                    projects.StoreEmployees = dsUsers.Tables[0].AsEnumerable().ToList().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 4).
+                    projects.StoreEmployees = dsUsers.Tables[0].AsEnumerable().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 4).
                     Select(x => new ZalviRexUsers
                     {
                         UserName = x["UserName"].ToString(),
                         UserId = x["UserId"].ToString()
                     }).ToList();
 
-                    projects.CatalogManagers = dsUsers.Tables[0].AsEnumerable().ToList().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 7).
+                    projects.CatalogManagers = dsUsers.Tables[0].AsEnumerable().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 7).
                    Select(x => new ZalviRexUsers
                    {
                        UserName = x["UserName"].ToString(),
                        UserId = x["UserId"].ToString()
                    }).ToList();
 
-                    projects.PresetManagers = dsUsers.Tables[0].AsEnumerable().ToList().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 8).
+                    projects.PresetManagers = dsUsers.Tables[0].AsEnumerable().Where(x => Convert.ToInt32(x["ZalviRex_Role"]) == 8).
                     Select(x => new ZalviRexUsers
                     {
                         UserName = x["UserName"].ToString(),
@@ -548,18 +540,17 @@ namespace ZalviRex.Project.BusinessLayer
 
                 foreach (var item in projects.listProjects)
                 {
-                    JavaScriptSerializer javaScriptSerializer = new JavaScriptSerializer();
                     if (item.CreatedBy == projects.LoggedInUserID || projects.UserRoleId == "1" || projects.UserRoleId == "2")
                     {
                         item.IsProjectAccess = true;
                     }
                     if (!string.IsNullOrEmpty(item.CreatedOn))
                     {
-                        item.CreatedOn = item.CreatedOn.ToString().Split(' ')[0];
+                        item.CreatedOn = item.CreatedOn.Split(' ')[0];
                     }
                     if (!string.IsNullOrEmpty(item.ModifiedOn))
                     {
-                        item.ModifiedOn = item.ModifiedOn.ToString().Split(' ')[0];
+                        item.ModifiedOn = item.ModifiedOn.Split(' ')[0];
                     }
 
                     item.ImageURL = (domainurl + item.ImageURL);
@@ -659,7 +650,7 @@ namespace ZalviRex.Project.BusinessLayer
                 projects.listProjects = projects.listProjects.Where(a => a.IsProjectAccess).ToList();
                 return projects;
             }
-            catch (Exception ex)
+            catch (Exception)
             {               
                 return null;
             }
@@ -676,7 +667,7 @@ namespace ZalviRex.Project.BusinessLayer
             {
                 return objHiiNDL.LogOut(user);
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
                 return false;
             }
@@ -692,7 +683,6 @@ namespace ZalviRex.Project.BusinessLayer
             try
             {
                 UserActivityLog objUserActivityLog = null;
-                CommonHelper CH = new CommonHelper();
                 /* to get the user activity list from database*/
                 DataSet objDSUsers = objHiiNDL.GetListOfUserActivity(strUserId);
                 List<UserActivityLog> listUsers = new List<UserActivityLog>();
@@ -710,7 +700,7 @@ namespace ZalviRex.Project.BusinessLayer
                 }
                 return listUsers;
             }
-            catch (Exception ex)
+            catch (Exception)
             {               
                 return null;
             }
@@ -726,10 +716,9 @@ namespace ZalviRex.Project.BusinessLayer
             Boolean result = false;
             try
             {
-                CommonHelper CH = new CommonHelper();
                 result = objHiiNDL.ChangePassword(objuser);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
