@@ -684,9 +684,9 @@ namespace ZalviRex.Project.BusinessLayer
             {
                 UserActivityLog objUserActivityLog = null;
                 /* to get the user activity list from database*/
-                DataSet objDSUsers = objHiiNDL.GetListOfUserActivity(strUserId);
-                List<UserActivityLog> listUsers = new List<UserActivityLog>();
-                foreach (DataRow item in objDSUsers.Tables[0].Rows)
+                DataSet objDSUserActivity = objHiiNDL.GetListOfUserActivity(strUserId);
+                List<UserActivityLog> listUserActivity = new List<UserActivityLog>();
+                foreach (DataRow item in objDSUserActivity.Tables[0].Rows)
                 {
                     objUserActivityLog = new UserActivityLog();
                     objUserActivityLog.UserId = item["UserId"].ToString();
@@ -696,9 +696,9 @@ namespace ZalviRex.Project.BusinessLayer
                     objUserActivityLog.Comments = item["Comments"].ToString();
                     objUserActivityLog.IP_Address = item["IP_Address"].ToString();
                     objUserActivityLog.Browser = item["Browser"].ToString();
-                    listUsers.Add(objUserActivityLog);
+                    listUserActivity.Add(objUserActivityLog);
                 }
-                return listUsers;
+                return listUserActivity;
             }
             catch (Exception)
             {               
