@@ -38,7 +38,7 @@ namespace ZalviRex.Project.Contracts
         /// <summary>
         /// Saves the user and returns the stored record as an object.
         /// </summary>
-        User SetAndGetUserInfoForOtherSourceAsObject(User objSignIn);
+        User SetAndGetUserInfoForOtherSourceAsObject(User objUserProfile);
         bool ChangePassword(User userPwd);
     }
 }
